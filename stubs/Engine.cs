@@ -121,7 +121,7 @@ namespace UnityEngine
     /// </summary>
     internal static class Prefab
     {
-        internal static GameObject Build(string text, bool live)
+        internal static GameObject Build(string text, bool live, string suffix = "")
         {
             Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
             GameObject root = null;
@@ -146,6 +146,7 @@ namespace UnityEngine
                 f.SetValue(c, Value(f.FieldType, kv[1], made));
             }
             root.prefab = text;
+            root.name += suffix;
             foreach (GameObject g in made.Values)
             {
                 if (!live) { Engine.objects.Remove(g); continue; }
@@ -163,8 +164,10 @@ namespace UnityEngine
                 for (int i = 0; i < items.Length; i++) array.SetValue(Value(type.GetElementType(), items[i].Trim(), made), i);
                 return array;
             }
-            if (type == typeof(GameObject)) return made[value];
-            if (typeof(Component).IsAssignableFrom(type)) return made[value].GetComponent(type);
+            // An object of another loaded scene, such as the kept "AudioSource", is found by name.
+            GameObject named = made.TryGetValue(value, out GameObject g) ? g : GameObject.Find(value);
+            if (type == typeof(GameObject)) return named;
+            if (typeof(Component).IsAssignableFrom(type)) return named.GetComponent(type);
             if (typeof(Object).IsAssignableFrom(type))
             {
                 Object asset = Resources.Load(value);

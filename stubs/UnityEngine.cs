@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         internal bool destroyed;
         static int ids;
         readonly int id = ++ids;
@@ -32,9 +32,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original)
         {
-            GameObject clone = Prefab.Build(((GameObject)original).prefab, true);
-            clone.name += "(Clone)";
-            return clone;
+            return Prefab.Build(((GameObject)original).prefab, true, "(Clone)");
         }
         public static void Destroy(Object obj, float t = 0) { Engine.Destroy(obj, t); }
         public static Object[] FindObjectsOfType(Type type)
@@ -82,6 +80,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
     }
