@@ -155,7 +155,8 @@ Upgrade.upcam = UpCam
         Console.WriteLine("level exists after 0.85 s " + (level != null));
     }
 
-    public static void Result(bool win, int score, int maxNum, string click)
+    /// <summary>Plays a battle of the saved stage to its end and opens the end-of-stage dialog, as the battle does.</summary>
+    public static waveDonetit Battle(int score, int maxNum)
     {
         Load(LevelScene + Units);
         Engine.Run(4.5f);
@@ -164,9 +165,14 @@ Upgrade.upcam = UpCam
         JMFUtils.gm.scoreSig = Global.Items_getMd5(score.ToString(), Global.LevelNow + "sc");
         Global.MaxNum = maxNum;
         Global.MaxNumT = Global.Items_getMd5(maxNum.ToString(), Global.LevelNow.ToString());
+        return ((GameObject)Object.Instantiate(Resources.Load("UI/waveDonetit"))).GetComponent<waveDonetit>();
+    }
+
+    public static void Result(bool win, int score, int maxNum, string click)
+    {
+        waveDonetit dialog = Battle(score, maxNum);
         string coins = Global.GetItems10(ItemsEnum.bsc);
         int level = Global.LevelNow;
-        waveDonetit dialog = ((GameObject)Object.Instantiate(Resources.Load("UI/waveDonetit"))).GetComponent<waveDonetit>();
         dialog.init(win);
         Engine.Run(6);
         Console.WriteLine("Coins " + coins + " -> " + Global.GetItems10(ItemsEnum.bsc) + " (score " + dialog.coTxt.text + ", bonus " + dialog.AwdTxt.text + ", total " + dialog.ToTxt.text + ")");

@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds; t += FrameTime) Step();
+            for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Step();
         }
 
         public static void Step()
