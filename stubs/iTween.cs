@@ -14,7 +14,6 @@ public static class iTween
     }
     public static void ScaleTo(GameObject go, Vector3 scale, float time)
     {
-        Vector3 from = go.transform.localScale;
-        LTDescr.Start(go, time, p => go.transform.localScale = Vector3.Lerp(from, scale, p));
+        LeanTween.scale(go, scale, time);
     }
 }
