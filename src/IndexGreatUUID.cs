@@ -114,11 +114,11 @@ public class IndexGreatUUID : MonoBehaviour {
         if (PlayerPrefs.GetString("UUID") == string.Empty)
         {
             string ui = System.Guid.NewGuid().ToString();
-            // Keeps the date only, with the time zeroed; it is saved with ToString and parsed back
-            // with Convert.ToDateTime on later launches.
+            // Keeps the date only, with the time zeroed; it is saved in the invariant culture and parsed
+            // back in it on later launches, so a changed region or language still reads it.
             System.DateTime nowdate = System.DateTime.Now.Date;
             PlayerPrefs.SetString("UUID", ui);
-            PlayerPrefs.SetString("installDate", nowdate.ToString());
+            PlayerPrefs.SetString("installDate", nowdate.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             Global.UUID = ui;
             Global.installDate = nowdate;
@@ -132,7 +132,7 @@ public class IndexGreatUUID : MonoBehaviour {
         else
         {
             Global.UUID = PlayerPrefs.GetString("UUID");
-            Global.installDate = Convert.ToDateTime(PlayerPrefs.GetString("installDate"));
+            Global.installDate = Convert.ToDateTime(PlayerPrefs.GetString("installDate"), System.Globalization.CultureInfo.InvariantCulture);
             readSlot();
         }
 		// Every prefab under Resources/Stages registers its fill rate and character cap keyed by

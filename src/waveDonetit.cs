@@ -257,17 +257,17 @@ public class waveDonetit : MonoBehaviour
 
             Umeng.GA.FinishLevel(Global.LevelNow + "");
             bool savep = false;
-            // Thresholds are tested from highest down, so only the best rating reached is written.
-            // Below score1star the stored entry is left as it was.
+            // Thresholds are tested from highest down, so only the best rating reached is written, and
+            // only over a lower stored rating. Below score1star the stored entry is left as it was.
             if (Global.MaxNum >= JMFUtils.wc.score3star)
             {
                 Global.stars["star" + Global.LevelNow] = "3";
             }
-            else if (Global.MaxNum >= JMFUtils.wc.score2star)
+            else if (Global.MaxNum >= JMFUtils.wc.score2star && int.Parse(Global.stars["star" + Global.LevelNow]) < 2)
             {
                 Global.stars["star" + Global.LevelNow] = "2";
             }
-            else if (Global.MaxNum >= JMFUtils.wc.score1star)
+            else if (Global.MaxNum >= JMFUtils.wc.score1star && int.Parse(Global.stars["star" + Global.LevelNow]) < 1)
             {
                 Global.stars["star" + Global.LevelNow] = "1";
             }
@@ -489,7 +489,7 @@ public class waveDonetit : MonoBehaviour
         {
             // After the unlocking win of stage 2 the map button is hidden, leaving only the
             // upgrade button.
-            if (Global.LevelNow == 3)
+            if (Global.LevelNow == 3 && Global.LevelUnlock == 3)
             {
                 mapBtn.gameObject.SetActive(false);
             }

@@ -83,11 +83,15 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void J4_LaterLaunchReadsTheSavedProfile()
+    public void J4_LaterLaunchReadsTheSavedProfileAfterARegionChange()
     {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         Relaunch();
         Save(7, "LevelUnlock");
-        Relaunch();
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+        try { Relaunch(); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(DateTime.Now.Date, Global.installDate);
         Assert.Equal(7, Global.LevelUnlock);
         Assert.Equal(new[] { "Peasants", "Swordsmen", "Pikemen" }, Global.ChoosenArmy);
     }
@@ -381,7 +385,7 @@ public class GameTests : IDisposable
         Relaunch();
         Assert.Equal(("3", "300"), (Global.stars["star1"], Global.stars["maxnum1"]));
         Program.Battle(0, 100).init(true);
-        Assert.Equal("1", Global.stars["star1"]);
+        Assert.Equal("3", Global.stars["star1"]);
         Relaunch();
         Assert.Equal(("3", "300"), (Global.stars["star1"], Global.stars["maxnum1"]));
     }
