@@ -18,13 +18,13 @@ public class LevelScript : MonoBehaviour
 
     public Camera gameCamera;
     public tk2dCamera tk2dcam;
-    Vector3 btnvc3;
+    Vector3 screenOrigin;
     gameItemUI gmui;
     void Awake()
     {
 
         tkcamera.transform.parent = this.transform;
-        btnvc3 = this.gameCamera.ScreenToWorldPoint(new Vector3(0f, 0f, 0));
+        screenOrigin = this.gameCamera.ScreenToWorldPoint(new Vector3(0f, 0f, 0));
         Global.Cansuggestion = true;
         BattleManager.initBattle();
 
@@ -41,10 +41,10 @@ public class LevelScript : MonoBehaviour
             Global.ChoosenArmy.Add("Coins");
 			
         BattleManager.InbattleChacter.Clear();
-        foreach (string chaceterStr in Global.ChoosenArmy)
+        foreach (string characterStr in Global.ChoosenArmy)
         {
             BattleManager.InbattleChacter.Add(
-                (Chacter)System.Enum.Parse(typeof(Chacter), chaceterStr));
+                (Chacter)System.Enum.Parse(typeof(Chacter), characterStr));
         }
        
 
@@ -76,12 +76,12 @@ public class LevelScript : MonoBehaviour
 
         // The first field of the Coins slot string is its level, e.g. "0,0,0,0,0,0" gives
         // getData(Coins, 0).x.
-        string chacterLevels = Global.CharactersSlot[Chacter.Coins.ToString()].ToString();
-		string[] levelss=chacterLevels.Split(',');
+        string characterLevels = Global.CharactersSlot[Chacter.Coins.ToString()];
+		string[] levels=characterLevels.Split(',');
 		
-		if(levelss.Length>0)
+		if(levels.Length>0)
 		{
-            Global.Coinsper = (int)AttackValues. getData(Chacter.Coins, int.Parse(levelss[0])).x;
+            Global.Coinsper = (int)AttackValues. getData(Chacter.Coins, int.Parse(levels[0])).x;
         }
         if (Global.LevelNow != 1)
         {
@@ -116,11 +116,11 @@ public class LevelScript : MonoBehaviour
     {
         // The camera is disabled when the 0.6 s tween ends, before the object is destroyed at 0.8
         // s.
-        LeanTween.moveLocalX(gameManager.gameObject, gameManager.transform.position.x + 40, 0.6f).setEase(LeanTweenType.easeInBack).setOnComplete(this.onddd);
+        LeanTween.moveLocalX(gameManager.gameObject, gameManager.transform.position.x + 40, 0.6f).setEase(LeanTweenType.easeInBack).setOnComplete(this.onExitTweenDone);
 
         Destroy(this.gameObject, 0.8f);
     }
-    void onddd()
+    void onExitTweenDone()
     {
         this.gameCamera.enabled = false;
     }
