@@ -21,7 +21,7 @@ public class BloodLoop : MonoBehaviour
     {
         delta = Time.deltaTime;
 
-        x = speed * 1 * delta;
+        x = speed * delta;
 
         transform.localPosition = new Vector3(transform.localPosition.x + x, transform.localPosition.y, transform.localPosition.z);
 
