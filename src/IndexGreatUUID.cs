@@ -113,15 +113,15 @@ public class IndexGreatUUID : MonoBehaviour {
         // An empty stored UUID means this is the first launch.
         if (PlayerPrefs.GetString("UUID") == string.Empty)
         {
-            string ui = System.Guid.NewGuid().ToString();
+            string uuid = System.Guid.NewGuid().ToString();
             // Keeps the date only, with the time zeroed; it is saved in the invariant culture and parsed
             // back in it on later launches, so a changed region or language still reads it.
-            System.DateTime nowdate = System.DateTime.Now.Date;
-            PlayerPrefs.SetString("UUID", ui);
-            PlayerPrefs.SetString("installDate", nowdate.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            System.DateTime today = System.DateTime.Now.Date;
+            PlayerPrefs.SetString("UUID", uuid);
+            PlayerPrefs.SetString("installDate", today.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-            Global.UUID = ui;
-            Global.installDate = nowdate;
+            Global.UUID = uuid;
+            Global.installDate = today;
 
 
             // Global.UUID must be set before initPlayer, which derives the save password from it.
@@ -137,8 +137,8 @@ public class IndexGreatUUID : MonoBehaviour {
         }
 		// Every prefab under Resources/Stages registers its fill rate and character cap keyed by
 		// its object name; a repeated name overwrites the earlier entry.
-		stage1[] stagess=Resources.LoadAll<stage1>("Stages");
-		foreach(stage1 st in stagess)
+		stage1[] stages=Resources.LoadAll<stage1>("Stages");
+		foreach(stage1 st in stages)
 		{
 		Global.canfill[st.gameObject.name]=st.CanfillRate;
 		Global.maxChacter[st.gameObject.name]=st.MaxChacter;
@@ -399,10 +399,8 @@ public class IndexGreatUUID : MonoBehaviour {
 
         Global.teach10 = false;
         ES2.Save<bool>(Global.teach10, "usesig10");
-        bool showbanarg =true;
-
         // Writes the marker, so readSlot's one-time banner reset doesn't fire for a new profile.
-        ES2.Save<bool>(showbanarg, "Global.png?tag=adsBug101" + jiamistr);
+        ES2.Save<bool>(true, "Global.png?tag=adsBug101" + jiamistr);
 
         Global.fallTimes = 0;
         ES2.Save<int>(Global.fallTimes, "Global.png?tag=fallTimes" + jiamistr);
@@ -435,16 +433,16 @@ public class IndexGreatUUID : MonoBehaviour {
         }
         else
         {
-            string stwww = string.Empty;
+            string bannerFlag = string.Empty;
             // English builds download a text file; after newlines and spaces are removed, it must
             // equal exactly "1".
-            WWW httpwww = new WWW("http://bfb.studio.example/bfba.txt");
-            yield return httpwww;
-            stwww = httpwww.text;
-            stwww = stwww.Replace('\n', ' ');
-            stwww = stwww.Replace(" ", string.Empty);
+            WWW www = new WWW("http://bfb.studio.example/bfba.txt");
+            yield return www;
+            bannerFlag = www.text;
+            bannerFlag = bannerFlag.Replace('\n', ' ');
+            bannerFlag = bannerFlag.Replace(" ", string.Empty);
 
-            if (stwww =="1")
+            if (bannerFlag =="1")
             {
                 Global.isShowBan = true;
                 ES2.Save<bool>(Global.isShowBan, "Global.png?tag=isShowBan" + jiamistr);
