@@ -3,9 +3,9 @@
  * depth, and raises this dialog's camera above them. init is called with the result. It settles
  * the fight, grants coins, updates stars, the best score and unlock progress, saves through ES2
  * and starts goinit. goinit plays the timed reveal of ribbon, flag, stars and buttons. gomap and
- * goUpgrade set loading.nextSense and call closeTit, whose shrink tween ends in Behitdone.
- * Behitdone loads the next scene, re-enables the highest remaining camera, clears StageOver and
- * destroys the dialog. Behitdone relies on the camera array gathered in Start.
+ * goUpgrade set loading.nextSense and call closeTit, whose shrink tween ends in onCloseDone.
+ * onCloseDone loads the next scene, re-enables the highest remaining camera, clears StageOver and
+ * destroys the dialog. onCloseDone relies on the camera array gathered in Start.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -16,9 +16,9 @@ public class waveDonetit : MonoBehaviour
 {
     public UIWidget container;
     public UICamera uic;
-    private UICamera[] Array;
-    private float max;
-    private Camera uca;
+    private UICamera[] uiCameras;
+    private float maxDepth;
+    private Camera dialogCamera;
     private bool isWin;
     public GameObject blackBg;
     public GameObject caidai;
@@ -26,7 +26,7 @@ public class waveDonetit : MonoBehaviour
     public UILabel stageText, stageText1;
     public UILabel coTxt, AwdTxt, ToTxt;
     /// <summary>
-    /// Static, so other code can read it; set true in Start and false in Behitdone.
+    /// Static, so other code can read it; set true in Start and false in onCloseDone.
     /// </summary>
     public static bool StageOver = false;
     /// <summary>
@@ -34,7 +34,7 @@ public class waveDonetit : MonoBehaviour
     /// stages read the int default 0.
     /// </summary>
     int[] awards = new int[200];
-    private int collectCoins = 0, totlCoins = 0;
+    private int collectCoins = 0, totalCoins = 0;
     public UnityEngine.GameObject lostHeart;
     public UISprite qizhiL, upbtn, mapBtn;
     public UILabel defenLabel;
@@ -125,48 +125,46 @@ public class waveDonetit : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Collects every UICamera in the scene, this dialog's own uic included; Behitdone walks
+        // Collects every UICamera in the scene, this dialog's own uic included; onCloseDone walks
         // the same array to restore input.
-        Array = (UICamera[])FindObjectsOfType(typeof(UICamera));
-        foreach (var childUIs in Array)
+        uiCameras = (UICamera[])FindObjectsOfType(typeof(UICamera));
+        foreach (var sceneCamera in uiCameras)
         {
             //去最大的层级
-            if (childUIs.GetComponent<Camera>().depth > max)
+            if (sceneCamera.GetComponent<Camera>().depth > maxDepth)
             {
-                max = childUIs.GetComponent<Camera>().depth;
+                maxDepth = sceneCamera.GetComponent<Camera>().depth;
             }
             //这里将下面的场景的全部关闭
-            childUIs.enabled = false;
+            sceneCamera.enabled = false;
         }
         //给当前的摄像机设置属性
         uic.enabled = true;
-        uca = uic.GetComponent<Camera>();
-        // Example: scene cameras at depths 0 and 2 give max 2, so this camera gets depth 3 and
-        // draws and receives input above them. max starts at 0, so if all depths are negative the
-        // dialog gets depth 1.
-        uca.depth = max + 1;
+        dialogCamera = uic.GetComponent<Camera>();
+        // Example: scene cameras at depths 0 and 2 give maxDepth 2, so this camera gets depth 3 and
+        // draws and receives input above them. maxDepth starts at 0, so if all depths are negative
+        // the dialog gets depth 1.
+        dialogCamera.depth = maxDepth + 1;
 
         StageOver = true;
 
-        Vector3 v3 = uca.ScreenToWorldPoint(new Vector3(0, Screen.height - 8, 0));
-        caidaieff = v3;
+        caidaieff = dialogCamera.ScreenToWorldPoint(new Vector3(0, Screen.height - 8, 0));
 
     }
 
     /// <summary>
-    /// isw selects the win or lose path. Both buttons start fully transparent, and goinit fades
+    /// win selects the win or lose path. Both buttons start fully transparent, and goinit fades
     /// them in.
     /// </summary>
-    public void init(bool isw)
+    public void init(bool win)
     {
         upbtn.alpha = 0;
         mapBtn.alpha = 0;
         stageText.text = "Stage " + Global.LevelNow;
         stageText1.text = stageText.text;
-        isWin = isw;
+        isWin = win;
         if (isWin)
         {
-            int addlive = 0;
             // A life is added only if the result stays within LifeMax. Example: 4 of 5 becomes 5;
             // at 5 of 5 nothing changes.
             if (int.Parse(Global.GetItems10(ItemsEnum.Life)) + 1 <= int.Parse(Global.GetItems10(ItemsEnum.LifeMax)))
@@ -178,30 +176,30 @@ public class waveDonetit : MonoBehaviour
             // Every enemy except EGate and ENboss1 takes ten times its base HP, credited to
             // Chacter.Camp, so the field is cleared. ENK first gets bianfuable set and is hit
             // twice.
-            CharacterBase[] serializableObjects = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
-            for (int i = 0; i < serializableObjects.Length; i++)
+            CharacterBase[] characters = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
+            for (int i = 0; i < characters.Length; i++)
             {
-                if (serializableObjects[i].mylayer == (int)Chacter.Enemy)
+                if (characters[i].mylayer == (int)Chacter.Enemy)
                 {
-                    if (serializableObjects[i].thisCharacater == Chacter.EGate || serializableObjects[i].thisCharacater == Chacter.ENboss1)
+                    if (characters[i].thisCharacater == Chacter.EGate || characters[i].thisCharacater == Chacter.ENboss1)
                     {
 
                     }
                     else
                     {
-                        if(serializableObjects[i].thisCharacater == Chacter.ENK)
+                        if(characters[i].thisCharacater == Chacter.ENK)
                         {
-                            serializableObjects[i].bianfuable = true;
-                            serializableObjects[i].beAttack(serializableObjects[i].HPValueBase * 10, 0, Chacter.Camp);
+                            characters[i].bianfuable = true;
+                            characters[i].beAttack(characters[i].HPValueBase * 10, 0, Chacter.Camp);
                         }
-                        serializableObjects[i].beAttack(serializableObjects[i].HPValueBase * 10, 0, Chacter.Camp);
+                        characters[i].beAttack(characters[i].HPValueBase * 10, 0, Chacter.Camp);
                     }
                 }
             }
 
             //score
-            int claculetid = 0;
-            int targetC = 0;
+            int scoreCoins = 0;
+            int stageBonus = 0;
 
             // MaxNumT must equal Global.Items_getMd5 of MaxNum and the level number. On a mismatch
             // MaxNum is zeroed, the app is asked to quit and time freezes. Application.Quit does
@@ -227,24 +225,21 @@ public class waveDonetit : MonoBehaviour
 
 
 
-                claculetid = int.Parse(JMFUtils.gm.score.ToString());
-                targetC = awards[Global.LevelNow];
+                scoreCoins = JMFUtils.gm.score;
+                stageBonus = awards[Global.LevelNow];
                 // Replaying an older stage drops the stage bonus and scales the score by LevelNow
                 // / LevelUnlock × 0.75, truncated. Example: score 1000 on stage 2 with stage 4
                 // unlocked gives 2/4 × 1000 × 0.75 = 375 coins and bonus 0.
                 if (Global.LevelUnlock != Global.LevelNow)
                 {
-                    targetC = 0;
-                    claculetid = (int)((float)Global.LevelNow / (float)Global.LevelUnlock * claculetid * 0.75f);
+                    stageBonus = 0;
+                    scoreCoins = (int)((float)Global.LevelNow / Global.LevelUnlock * scoreCoins * 0.75f);
                 }
-                coTxt.text = claculetid.ToString();
-                AwdTxt.text = (targetC).ToString();
-                ToTxt.text = (claculetid + targetC).ToString();
+                coTxt.text = scoreCoins.ToString();
+                AwdTxt.text = stageBonus.ToString();
+                ToTxt.text = (scoreCoins + stageBonus).ToString();
 
-                // addlive is reused here as the coin total added to bsc.
-                addlive = claculetid + targetC;
-
-                Global.AddItemsCount(ItemsEnum.bsc, addlive);
+                Global.AddItemsCount(ItemsEnum.bsc, scoreCoins + stageBonus);
                 defenLabel.text = Global.MaxNum.ToString();
 
             }
@@ -256,7 +251,7 @@ public class waveDonetit : MonoBehaviour
             NGUITools.PlaySound(AudioSourceScript.Audiolib.waveWinSd);
 
             Umeng.GA.FinishLevel(Global.LevelNow + "");
-            bool savep = false;
+            bool saveStars = false;
             // Thresholds are tested from highest down, so only the best rating reached is written, and
             // only over a lower stored rating. Below score1star the stored entry is left as it was.
             if (Global.MaxNum >= JMFUtils.wc.score3star)
@@ -272,11 +267,11 @@ public class waveDonetit : MonoBehaviour
                 Global.stars["star" + Global.LevelNow] = "1";
             }
             // The stored best score is parsed from the stars dictionary. Only a higher MaxNum sets
-            // savep, so the star ratings written above reach disk only in that case.
+            // saveStars, so the star ratings written above reach disk only in that case.
             if (Global.MaxNum > int.Parse(Global.stars["maxnum" + Global.LevelNow]))
             {
                 Global.stars["maxnum" + Global.LevelNow] = Global.MaxNum + "";
-                savep = true;
+                saveStars = true;
             }
 
             // Winning the highest unlocked stage unlocks the next one and moves the current stage
@@ -291,11 +286,11 @@ public class waveDonetit : MonoBehaviour
 
             }
 
-            Umeng.GA.Bonus(claculetid, Umeng.GA.BonusSource.玩家赠送);
-            Umeng.GA.Bonus(targetC, Umeng.GA.BonusSource.Source2);
+            Umeng.GA.Bonus(scoreCoins, Umeng.GA.BonusSource.玩家赠送);
+            Umeng.GA.Bonus(stageBonus, Umeng.GA.BonusSource.Source2);
 
             // A failed save is only logged; the in-memory stars stay updated.
-            if (savep)
+            if (saveStars)
             {
                 try
                 {
@@ -327,8 +322,8 @@ public class waveDonetit : MonoBehaviour
             titText.text = Localization.Get("lose");
             titloseText.text = Localization.Get("lose");
 
-            CharacterBase[] serializableObjects = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
-            foreach (var item in serializableObjects)
+            CharacterBase[] characters = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
+            foreach (var item in characters)
             {
                 // Own units other than the Camp itself take ten times their base HP.
                 if (item.mylayer == (int)Chacter.Camp && item.thisCharacater != Chacter.Camp)
@@ -340,7 +335,7 @@ public class waveDonetit : MonoBehaviour
 
 
             //score
-            int claculetid = 0;
+            int scoreCoins = 0;
             if (JMFUtils.gm.scoreSig != Global.Items_getMd5(JMFUtils.gm.score.ToString(), Global.LevelNow.ToString() + "sc"))
             {
                 JMFUtils.gm.score = 0;
@@ -355,7 +350,7 @@ public class waveDonetit : MonoBehaviour
                 ES2.Save(Global.fallTimes, "Global.png?tag=fallTimes" + IndexGreatUUID.jiamistr);
 
 
-                claculetid = int.Parse(JMFUtils.gm.score.ToString());
+                scoreCoins = JMFUtils.gm.score;
                 // Base coins = LevelNow / LevelUnlock × score × 0.7, truncated. Under 3 losses
                 // only the base is granted. With 3–5 losses a consolation equal to the base is
                 // added, for 2× in total. From 6 losses the consolation is 2× base, for 3× in
@@ -365,40 +360,40 @@ public class waveDonetit : MonoBehaviour
                 {
                     if (Global.fallTimes >= 6)
                     {
-                        claculetid = (int)((float)Global.LevelNow / (float)Global.LevelUnlock * claculetid * 0.7f);
-                        coTxt.text = (claculetid).ToString();
+                        scoreCoins = (int)((float)Global.LevelNow / Global.LevelUnlock * scoreCoins * 0.7f);
+                        coTxt.text = scoreCoins.ToString();
                         AwdTxt.text = (0).ToString();
                         anweiContainer.gameObject.SetActive(true);
-                        anweijin.text = (claculetid * 2).ToString();
+                        anweijin.text = (scoreCoins * 2).ToString();
                         // Swaps the total and consolation rows so the total row sits where the
                         // consolation row was laid out.
-                        var ve3 = totalContainer.transform.localPosition;
+                        var totalPosition = totalContainer.transform.localPosition;
                         totalContainer.transform.localPosition = anweiContainer.transform.localPosition;
-                        anweiContainer.transform.localPosition = ve3;
-                        ToTxt.text = (claculetid + claculetid + claculetid).ToString();
-                        Global.AddItemsCount(ItemsEnum.bsc, claculetid * 3);
+                        anweiContainer.transform.localPosition = totalPosition;
+                        ToTxt.text = (scoreCoins + scoreCoins + scoreCoins).ToString();
+                        Global.AddItemsCount(ItemsEnum.bsc, scoreCoins * 3);
                     }
                     else
                     {
-                        claculetid = (int)((float)Global.LevelNow / (float)Global.LevelUnlock * claculetid * 0.7f);
-                        coTxt.text = (claculetid).ToString();
+                        scoreCoins = (int)((float)Global.LevelNow / Global.LevelUnlock * scoreCoins * 0.7f);
+                        coTxt.text = scoreCoins.ToString();
                         AwdTxt.text = (0).ToString();
                         anweiContainer.gameObject.SetActive(true);
-                        anweijin.text = (claculetid).ToString();
-                        var ve3 = totalContainer.transform.localPosition;
+                        anweijin.text = scoreCoins.ToString();
+                        var totalPosition = totalContainer.transform.localPosition;
                         totalContainer.transform.localPosition = anweiContainer.transform.localPosition;
-                        anweiContainer.transform.localPosition = ve3;
-                        ToTxt.text = (claculetid + claculetid).ToString();
-                        Global.AddItemsCount(ItemsEnum.bsc, claculetid * 2);
+                        anweiContainer.transform.localPosition = totalPosition;
+                        ToTxt.text = (scoreCoins + scoreCoins).ToString();
+                        Global.AddItemsCount(ItemsEnum.bsc, scoreCoins * 2);
                     }
                 }
                 else
                 {
-                    claculetid = (int)((float)Global.LevelNow / (float)Global.LevelUnlock * claculetid * 0.7f);
-                    coTxt.text = (claculetid).ToString();
+                    scoreCoins = (int)((float)Global.LevelNow / Global.LevelUnlock * scoreCoins * 0.7f);
+                    coTxt.text = scoreCoins.ToString();
                     AwdTxt.text = (0).ToString();
-                    ToTxt.text = (claculetid).ToString();
-                    Global.AddItemsCount(ItemsEnum.bsc, claculetid);
+                    ToTxt.text = scoreCoins.ToString();
+                    Global.AddItemsCount(ItemsEnum.bsc, scoreCoins);
                 }
             }
 
@@ -410,7 +405,7 @@ public class waveDonetit : MonoBehaviour
             NGUITools.PlaySound(AudioSourceScript.Audiolib.waveLoseSd);
             Umeng.GA.FailLevel(Global.LevelNow + "");
 
-            Umeng.GA.Bonus(claculetid, Umeng.GA.BonusSource.玩家赠送);
+            Umeng.GA.Bonus(scoreCoins, Umeng.GA.BonusSource.玩家赠送);
 
         }
         Debug.Log("defen:" + Global.MaxNum);
@@ -440,33 +435,33 @@ public class waveDonetit : MonoBehaviour
             caidai.SetActive(true);
             // Keeps caidai's x and z and moves only its y near the top of the screen.
             caidai.transform.position = new Vector3(caidai.transform.position.x, caidaieff.y, caidai.transform.position.z);
-            CharacterBase[] serializableObjects = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
+            CharacterBase[] characters = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
             // Own units except the Camp switch to the Win state, each with its own animation speed
             // between 0.6 and 1.2, so they do not move in step.
-            foreach (var ttt in serializableObjects)
+            foreach (var character in characters)
             {
-                if (ttt.mylayer == (int)Chacter.Camp && ttt.thisCharacater != Chacter.Camp)
+                if (character.mylayer == (int)Chacter.Camp && character.thisCharacater != Chacter.Camp)
                 {
-                    ttt._CharecterStates = CStates.Win;
-                    ttt.anima.timeScale = Random.Range(0.6f, 1.2f);
+                    character._CharecterStates = CStates.Win;
+                    character.anima.timeScale = Random.Range(0.6f, 1.2f);
                 }
             }
         }
         else
         {
-            CharacterBase[] serializableObjects = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
-            foreach (var ttt in serializableObjects)
+            CharacterBase[] characters = (CharacterBase[])FindObjectsOfType(typeof(CharacterBase));
+            foreach (var character in characters)
             {
                 // On a loss every enemy except EGate celebrates instead.
-                if (ttt.mylayer == (int)Chacter.Enemy)
+                if (character.mylayer == (int)Chacter.Enemy)
                 {
-                    if (ttt.thisCharacater == Chacter.EGate)
+                    if (character.thisCharacater == Chacter.EGate)
                     {
                     }
                     else
                     {
-                        ttt._CharecterStates = CStates.Win;
-                        ttt.anima.timeScale = Random.Range(0.6f, 1.2f);
+                        character._CharecterStates = CStates.Win;
+                        character.anima.timeScale = Random.Range(0.6f, 1.2f);
                     }
                 }
 
@@ -483,7 +478,7 @@ public class waveDonetit : MonoBehaviour
 
         blackBg.SetActive(true);
         yield return new WaitForSeconds(0.3f);
-        LeanTween.scale(container.gameObject, new Vector3(1, 1, 1), 0.2f).setEase(LeanTweenType.easeOutBack);
+        LeanTween.scale(container.gameObject, Vector3.one, 0.2f).setEase(LeanTweenType.easeOutBack);
         yield return new WaitForSeconds(0.2f);
         if (isWin)
         {
@@ -502,22 +497,22 @@ public class waveDonetit : MonoBehaviour
             // Example: a MaxNum between score2star and score3star shows two stars.
             if (Global.MaxNum >= JMFUtils.wc.score1star)
             {
-                StarShow _s1 = star1.GetComponent<StarShow>();
-                _s1.Do_show();
+                StarShow starShow = star1.GetComponent<StarShow>();
+                starShow.Do_show();
                 NGUITools.PlaySound(AudioSourceScript.Audiolib.levelsAudio[0]);
                 yield return new WaitForSeconds(0.3f);
             }
             if (Global.MaxNum >= JMFUtils.wc.score2star)
             {
-                StarShow _s1 = star2.GetComponent<StarShow>();
-                _s1.Do_show();
+                StarShow starShow = star2.GetComponent<StarShow>();
+                starShow.Do_show();
                 NGUITools.PlaySound(AudioSourceScript.Audiolib.levelsAudio[1]);
                 yield return new WaitForSeconds(0.3f);
             }
             if (Global.MaxNum >= JMFUtils.wc.score3star)
             {
-                StarShow _s1 = star3.GetComponent<StarShow>();
-                _s1.Do_show();
+                StarShow starShow = star3.GetComponent<StarShow>();
+                starShow.Do_show();
                 NGUITools.PlaySound(AudioSourceScript.Audiolib.levelsAudio[2]);
                 yield return new WaitForSeconds(0.3f);
             }
@@ -546,7 +541,7 @@ public class waveDonetit : MonoBehaviour
         }
     }
 
-    void doalphad(float t)
+    void setBlurSize(float t)
     {
         camblur.blurSize = t;
     }
@@ -565,12 +560,12 @@ public class waveDonetit : MonoBehaviour
     }
 
     /// <summary>
-    /// Shrinks the dialog over 0.2 s, with Behitdone running when the tween ends, and fades the
+    /// Shrinks the dialog over 0.2 s, with onCloseDone running when the tween ends, and fades the
     /// battle music to 0 over 1 s.
     /// </summary>
     void closeTit()
     {
-        LeanTween.scale(container.gameObject, new Vector3(0, 0, 1f), 0.2f).setEase(LeanTweenType.easeInBack).setOnComplete(Behitdone);
+        LeanTween.scale(container.gameObject, new Vector3(0, 0, 1f), 0.2f).setEase(LeanTweenType.easeInBack).setOnComplete(onCloseDone);
         if (Global.MusicEff)
         {
             iTween.AudioTo(JMFUtils.gm.audioScript.player.gameObject, 0, 1, 1);
@@ -582,40 +577,40 @@ public class waveDonetit : MonoBehaviour
     /// <summary>
     /// The loading prefab created here reads the loading.nextSense value set by gomap or goUpgrade.
     /// </summary>
-    void Behitdone()
+    void onCloseDone()
     {
         Instantiate(Resources.Load("loading"));
         container.gameObject.SetActive(false);
-        // Lowering this camera to -1 first keeps it from being picked. maxz starts at -1, and only
+        // Lowering this camera to -1 first keeps it from being picked. topDepth starts at -1, and only
         // a strictly greater depth replaces it.
         uic.GetComponent<Camera>().depth = -1;
-        float maxz = -1;
-        UICamera MCam = null;
-        foreach (var item in Array)
+        float topDepth = -1;
+        UICamera topCamera = null;
+        foreach (var item in uiCameras)
         {
             // Skips cameras destroyed since Start, which Unity reports as null.
             if (item != null)
             {
                 if (item.gameObject.GetInstanceID() != this.gameObject.GetInstanceID())
                 {
-                    if (maxz < item.GetComponent<Camera>().depth)
+                    if (topDepth < item.GetComponent<Camera>().depth)
                     {
-                        maxz = item.GetComponent<Camera>().depth;
-                        MCam = item;
+                        topDepth = item.GetComponent<Camera>().depth;
+                        topCamera = item;
                     }
                 }
             }
         }
-        // maxz stays -1 when no other camera has a depth above -1; only then is the game-UI pause
+        // topDepth stays -1 when no other camera has a depth above -1; only then is the game-UI pause
         // flag cleared.
-        if (maxz == -1)
+        if (topDepth == -1)
         {
             if (JMFUtils.gm != null)
                 JMFUtils.gm.isGameUIZhanting = false;//控制UI的标识
         }
-        if (MCam != null)
+        if (topCamera != null)
         {
-            MCam.enabled = true;
+            topCamera.enabled = true;
         }
         Global.isUI = false;
         StageOver = false;

@@ -391,7 +391,7 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void Behitdone_SkipsDestroyedCamerasAndRestoresTheNextHighest()
+    public void onCloseDone_SkipsDestroyedCamerasAndRestoresTheNextHighest()
     {
         waveDonetit dialog = Program.Battle(1000, 250);
         dialog.init(true);
