@@ -53,16 +53,16 @@ public class upgradeMain : MonoBehaviour
     }
 
     /// <summary>
-    /// hasSd true suppresses the click sound; Start passes true so the tab opened by default is
+    /// silent true suppresses the click sound; Start passes true so the tab opened by default is
     /// silent.
     /// </summary>
-    public void setMainMenu(UpgradeMenuenum mu, bool hasSd = false)
+    public void setMainMenu(UpgradeMenuenum menu, bool silent = false)
     {
-        if (!hasSd)
+        if (!silent)
         {
             NGUITools.PlaySound(Global.ADO_Click);
         }
-        switch (mu)
+        switch (menu)
         {
             case UpgradeMenuenum.Army:
                 armyBtn.setSelected(true);
